@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Input;
 using System.Threading.Tasks;
@@ -26,6 +27,11 @@ namespace NPit
         public MainWindow()
         {
             InitializeComponent();
+            //同梱ファームウェアの一覧を読み込む(形式: Model_Version,更新後Version)
+            foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lib", "Firmware.txt")))
+            {
+                connotationalVersionFirmWareDictionary[line.Split(',')[0]] = line.Split(',')[1];
+            }
         }
 
         [DllImport("Lib\\StorageLib.dll")]
@@ -424,6 +430,25 @@ namespace NPit
             }
             return row;
         }
+        /// <summary>
+        /// ビジュアルツリーから指定した型の子要素を取得します。
+        /// </summary>
+        /// <typeparam name="T">子要素の型</typeparam>
+        /// <param name="parent">親要素</param>
+        /// <returns>最初に見つかった子要素</returns>
+        private T GetVisualChild<T>(Visual parent) where T : Visual
+        {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                Visual child = (Visual)VisualTreeHelper.GetChild(parent, i);
+                T result = child as T ?? GetVisualChild<T>(child);
+                if (result != null)
+                {
+                    return result;
+                }
+            }
+            return null;
+        }
         private int CreateList(System.Data.DataTable dataTable, string getDeviceString)
         {
             getDeviceString = getDeviceString.Replace("PHYSICALDRIVE", "");
@@ -458,7 +483,7 @@ namespace NPit
                     if (ConnectedDeviceInfoArray[k, 3] == "" || ConnectedDeviceInfoArray[k, 3].Substring(0, 3) != "NX-")
                     {
                         string model = ConnectedDeviceInfoArray[k, 3];
-                        if (model.Length <= 13 || model.Substring(0, 13) != "Lanrelio NX-")
+                        if (model.Length <= 12 || model.Substring(0, 12) != "Lanrelio NX-")
                         {
                             deviceCount--;
                             continue;
