@@ -22,7 +22,7 @@ namespace NPit
         string[,] ConnectedDeviceInfoArray;
         private DeviceInfo[] DriveInfoArray;
 
-        public static Dictionary<string, string> connotationalVersionFirmWareDictionary = new Dictionary<string, string>();
+        public static Dictionary<string, string> bundledFirmwareVersionDictionary = new Dictionary<string, string>();
 
         public MainWindow()
         {
@@ -30,7 +30,7 @@ namespace NPit
             //同梱ファームウェアの一覧を読み込む(形式: Model_Version,更新後Version)
             foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lib", "Firmware.txt")))
             {
-                connotationalVersionFirmWareDictionary[line.Split(',')[0]] = line.Split(',')[1];
+                bundledFirmwareVersionDictionary[line.Split(',')[0]] = line.Split(',')[1];
             }
         }
 
@@ -161,9 +161,9 @@ namespace NPit
                     FwRun.IsEnabled = true;
                     for (int i = 0; i < deviceCount; i++)
                     {
-                        if (connotationalVersionFirmWareDictionary.ContainsKey(DriveInfoArray[i].Model + "_" + DriveInfoArray[i].Version))
+                        if (bundledFirmwareVersionDictionary.ContainsKey(DriveInfoArray[i].Model + "_" + DriveInfoArray[i].Version))
                         {
-                            table.Rows.Add(DriveInfoArray[i].DriveLetter, DriveInfoArray[i].DriveName, DriveInfoArray[i].Model, DriveInfoArray[i].Size, DriveInfoArray[i].Version, connotationalVersionFirmWareDictionary[DriveInfoArray[i].Model + "_" + DriveInfoArray[i].Version]);
+                            table.Rows.Add(DriveInfoArray[i].DriveLetter, DriveInfoArray[i].DriveName, DriveInfoArray[i].Model, DriveInfoArray[i].Size, DriveInfoArray[i].Version, bundledFirmwareVersionDictionary[DriveInfoArray[i].Model + "_" + DriveInfoArray[i].Version]);
                         }
                         else
                         {
@@ -204,7 +204,7 @@ namespace NPit
                 {
                     try
                     {
-                        if (connotationalVersionFirmWareDictionary.ContainsKey(DriveInfoArray[i].Model + "_" + DriveInfoArray[i].Version))
+                        if (bundledFirmwareVersionDictionary.ContainsKey(DriveInfoArray[i].Model + "_" + DriveInfoArray[i].Version))
                         {
                             DataGridCell cell = GetCell(i, 4);
                             if (cell != null)
@@ -303,7 +303,7 @@ namespace NPit
                 DataGridCellInfo cellInfo = FwDevice.SelectedCells.FirstOrDefault();
                 DataGridRow row = (DataGridRow)FwDevice.ItemContainerGenerator.ContainerFromItem(cellInfo.Item);
                 int rowIndex = row.GetIndex();
-                if (connotationalVersionFirmWareDictionary.ContainsKey(DriveInfoArray[rowIndex].Model + "_" + DriveInfoArray[rowIndex].Version))
+                if (bundledFirmwareVersionDictionary.ContainsKey(DriveInfoArray[rowIndex].Model + "_" + DriveInfoArray[rowIndex].Version))
                 {
                     if (MessageBoxResult.Yes == System.Windows.MessageBox.Show(NPit.Properties.Resources.Warning_FirmwareUpdate + "\n\n" + NPit.Properties.Resources.DiskInfo_Model + ":" + DriveInfoArray[rowIndex].Model + "\n"
                     + NPit.Properties.Resources.DiskInfo_Size + ":" + DriveInfoArray[rowIndex].Size + "\n"
