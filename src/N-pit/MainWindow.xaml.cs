@@ -239,7 +239,6 @@ namespace NPit
                     + NPit.Properties.Resources.DiskInfo_Size + ":" + DriveInfoArray[rowIndex].Size + "\n"
                     + NPit.Properties.Resources.DiskInfo_Volume + ":" + DriveInfoArray[rowIndex].DriveName, "", MessageBoxButton.YesNo, MessageBoxImage.None, MessageBoxResult.No) && FormatDevice.SelectedItem != null)
                 {
-                    DataRowView dataRowView = (DataRowView)FormatDevice.SelectedItem;
                     int QuickFormatResult = -1;
 
                     ExecuteModel.Content = NPit.Properties.Resources.DiskInfo_Model + ":" + DriveInfoArray[rowIndex].Model;
@@ -331,11 +330,11 @@ namespace NPit
                             FwRun.IsEnabled = false;
                             FwUpdateListUpdate.IsEnabled = false;
                             Back.IsEnabled = false;
-                            var FormatTask = Task.Run(() =>
+                            var FwUpdateTask = Task.Run(() =>
                             {
                                 NVMeFwResult = UpdateFirmware(DriveInfoArray[rowIndex].PhysicalDrive, TargetModel);
                             });
-                            while (!FormatTask.IsCompleted)
+                            while (!FwUpdateTask.IsCompleted)
                             {
                                 if (NVMeFwResult == 0) break;
                                 if (ProgressBar.Value < 90)
@@ -455,17 +454,17 @@ namespace NPit
             getDeviceString = getDeviceString.Replace(":", "");
             var splitBuffer = getDeviceString.Split("/");
 
-            int position = typeof(DeviceInfo).GetFields().Length;
-            int rowCount = (int)Math.Ceiling(splitBuffer.Length / (double)(position));
+            int fieldCount = typeof(DeviceInfo).GetFields().Length;
+            int rowCount = (int)Math.Ceiling(splitBuffer.Length / (double)fieldCount);
             int deviceCount = rowCount;
             int deviceIndex = 0;
             DriveInfoArray = new DeviceInfo[rowCount];
-            ConnectedDeviceInfoArray = new string[rowCount, position];
+            ConnectedDeviceInfoArray = new string[rowCount, fieldCount];
             for (int i = 0; i < rowCount; i++)
             {
-                for (int j = 0; j < position; j++)
+                for (int j = 0; j < fieldCount; j++)
                 {
-                    int bufferIndex = i * position + j;
+                    int bufferIndex = i * fieldCount + j;
                     if (bufferIndex < splitBuffer.Length)
                     {
                         ConnectedDeviceInfoArray[i, j] = splitBuffer[bufferIndex];
